@@ -1,0 +1,197 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.IO;
+using System.Xml.Serialization;
+using System.Xml;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace LandeNex
+{
+    /// <summary>
+    /// XML Serializer Class
+    /// </summary>
+    public class XmlSerializeUtils
+    {
+        /// <summary> from </summary>
+        /// <typeparam name="T">from string to Object</typeparam> 
+        /// <param name="argXml">xml string</param> 
+        /// <returns>deserialize object</returns>
+        public static T From<T>(string argXml) where T : class, new()
+        {
+            T obj = new T();
+
+            System.Text.Encoding encoding = new System.Text.UTF8Encoding();
+            byte[] requestBytes = encoding.GetBytes(argXml);
+            MemoryStream memoryStream = new MemoryStream();
+            memoryStream.Write(requestBytes, 0, requestBytes.Length);
+            memoryStream.Position = 0;
+
+            XmlReader xr = new XmlTextReader(memoryStream) { XmlResolver = null, DtdProcessing = DtdProcessing.Prohibit };
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+
+            obj = (T)serializer.Deserialize(xr);
+
+            return obj;
+        }
+
+        /// <summary>  To xml </summary>
+        /// <typeparam name="T">from object to string</typeparam> 
+        /// <param name="obj">for xml type</param> 
+        /// <returns>xml as a string </returns>
+        public static string ToXML<T>(T obj)
+        {
+            try
+            {
+                System.IO.MemoryStream memoryStream = new MemoryStream();
+                System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+
+                XmlTextWriter writer = new XmlTextWriter(memoryStream, new System.Text.UTF8Encoding(false));
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+
+                System.Xml.Serialization.XmlSerializerNamespaces namespaces = new System.Xml.Serialization.XmlSerializerNamespaces();
+                namespaces.Add("", "");
+                serializer.Serialize(writer, obj, namespaces);
+
+                memoryStream = (MemoryStream)writer.BaseStream;
+
+                return encoding.GetString(memoryStream.ToArray());
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public static T DeserializeXmlStringFile<T>(string argFileName) where T : class, new()
+        {
+            T obj = new T();
+
+            string sFileName = argFileName;
+
+            if (File.Exists(sFileName))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                using (TextReader reader = new StreamReader(sFileName))
+                {
+                    obj = (T)serializer.Deserialize(reader);
+                }
+
+                return obj;
+            }
+            else
+            {
+                throw new Exception("Can't find file " + argFileName);
+            }
+        }
+
+        public static void SerializeXmlStringFile<T>(T obj, String argFileName)
+        {
+            string sFileName = argFileName;
+
+            try
+            {
+                if (File.Exists(sFileName))
+                {
+                    System.IO.File.Delete(sFileName);
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            string XmlMessage = ToXML<T>(obj);
+
+            TextWriter tw = new StreamWriter(sFileName);
+            tw.Write(XmlMessage);
+            tw.Close();
+
+        }
+
+        /// <summary> to XML bytes</summary>
+        /// <typeparam name="T">from object to byte array</typeparam> 
+        /// <param name="obj">for xml type</param> 
+        /// <returns>xml Bytes</returns>
+        public static byte[] ToXMLBytes<T>(T obj)
+        {
+            using (var stream = new MemoryStream())
+            {
+                var serializer = new BinaryFormatter();
+                try
+                {
+                    serializer.Serialize(stream, obj);
+                    return stream.ToArray();
+                }
+                catch (SerializationException ex)
+                {
+                    return null;
+                }
+            }
+        }
+
+        public static T FromBytes<T>(byte[] argXml) where T : class, new()
+        {
+            T obj = new T();
+
+            MemoryStream memoryStream = new MemoryStream();
+
+            try
+            {
+                memoryStream.Write(argXml, 0, argXml.Length);
+                memoryStream.Position = 0;
+
+                var serializer = new BinaryFormatter();
+                try
+                {
+                    obj = (T)serializer.Deserialize(memoryStream);
+                    return obj;
+                }
+                catch (SerializationException ex)
+                {
+                    return default(T);
+                }
+            }
+            catch (Exception exx)
+            {
+                return default(T);
+            }
+        }
+
+
+        public static T DeserializeXmlDataFile<T>(string argFileName) where T : class, new()
+        {
+            try
+            {
+                var allBytes = File.ReadAllBytes(argFileName);
+
+                return XmlSerializeUtils.FromBytes<T>(allBytes);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("Deserialize File " + ex.Message, ex);
+            }
+        }
+
+        public static bool SerializeXmlDataFile<T>(String argFileName, T obj)
+        {
+            using (var stream = new MemoryStream())
+            {
+                var serializer = new BinaryFormatter();
+                try
+                {
+                    serializer.Serialize(stream, obj);
+
+                    File.WriteAllBytes(argFileName, stream.ToArray());
+
+                    return true;
+                }
+                catch (SerializationException ex)
+                {
+                    return false;
+                }
+            }
+        }
+    }
+
+}
