@@ -78,7 +78,7 @@ namespace LandeNex
             {
                 if (!this.ReadDefaultDBase)
                 {
-                    short sResult = ConMan.GetAppConfig(out ovDefaultDBase);
+                    int sResult = ConMan.GetAppConfig(out ovDefaultDBase);
                     if (sResult > 0)
                     {
                         ThrowConmanError();

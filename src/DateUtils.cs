@@ -71,6 +71,7 @@ namespace LandeNex
                         iPointer++;
                         iCount++;
                     }
+                    iPointer--;
                     iYearLength = iCount - 1;
                 }
                 if (chFormatChar == 'M')
@@ -83,6 +84,7 @@ namespace LandeNex
                         iPointer++;
                         iCount++;
                     }
+                    iPointer--;
                     iMonthLength = iCount - 1;
                 }
                 if (chFormatChar == 'D')
@@ -94,6 +96,7 @@ namespace LandeNex
                         iPointer++;
                         iCount++;
                     }
+                    iPointer--;
                     iDayLength = iCount - 1;
 
                 }
@@ -101,7 +104,7 @@ namespace LandeNex
 
             strYear = arg_Date.Substring(iYearStart, iYearLength);
             strMonth = arg_Date.Substring(iMonthStart, iMonthLength);
-            strDay = arg_Date.Substring(Math.Max(0, iDayStart - 1), iDayLength);
+            strDay = arg_Date.Substring(iDayStart, iDayLength);
      
             if (strYear.Length == 2)// two digit year
             {

@@ -16,7 +16,7 @@ namespace LandeNex
             {
                 int Index = SystemPath.Substring(0, iIndex).LastIndexOf(';');
                 if (Index > 0)
-                    Value = SystemPath.Substring(Index + 1, (iIndex - Index) + 8);
+                    Value = SystemPath.Substring(Index + 1, (iIndex - Index) + 7);
             }
             return Value;
         }

@@ -76,7 +76,6 @@ namespace LandeNex
                     cash += (argValueToTest[i] - '0') * wight[i % 3];
                 }
                 valid = cash % 10 == 0;
-                valid = true;       // Allow invalid test for Zero values.
             }
             return valid;
         }
