@@ -21,6 +21,8 @@ namespace LandeNex.Tests
             DebugLog.Write(DebugLog.LoggerTypes.Debug, "value {0}", new object[] { 42 });
             DebugLog.Write("item {0} failed", DebugLog.LoggerTypes.Error, new object[] { 7 });
             DebugLog.Write(DebugLog.LoggerTypes.Trace, "below the configured level", null);
+            DebugLog.Write("LogTest", DebugLog.LoggerTypes.Warn, "disk {0}% full", new object[] { 91 });
+            DebugLog.Write("general line");
             DebugLog.ConfigureLogAndWrite("LogTest", "last line");
             NLog.LogManager.Flush();
 
@@ -35,6 +37,8 @@ namespace LandeNex.Tests
             Assert.Contains("DEBUG value 42", lvText);
             Assert.Contains("ERROR item 7 failed", lvText);
             Assert.Contains("INFO last line", lvText);
+            Assert.Contains("WARN disk 91% full", lvText);
+            Assert.Contains("INFO general line", lvText);
             Assert.DoesNotContain("below the configured level", lvText);
         }
 
