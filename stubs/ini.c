@@ -77,6 +77,25 @@ static int KeyValueOf(char *line, char **key, char **value)
     return 1;
 }
 
+enum { ENTRY_NONE, ENTRY_SECTION, ENTRY_KEY };
+
+/*
+ * Looks at one line of a file walked from its top, in copy: ENTRY_SECTION for the header of
+ * section, ENTRY_KEY for a key=value line within it (split into key and value), else ENTRY_NONE.
+ * inSection follows the headers.
+ */
+static int EntryOf(const char *line, const char *section, int *inSection, char *copy, int copySize, char **key, char **value)
+{
+    char *name;
+    snprintf(copy, copySize, "%s", line);
+    if ((name = SectionOf(copy)) != NULL)
+    {
+        *inSection = strcasecmp(name, section) == 0;
+        return *inSection ? ENTRY_SECTION : ENTRY_NONE;
+    }
+    return *inSection && KeyValueOf(copy, key, value) ? ENTRY_KEY : ENTRY_NONE;
+}
+
 /* Copies src into dst of size characters, cut to fit; the count copied. */
 static int CopyCut(char *dst, const char *src, int size)
 {
@@ -94,17 +113,14 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
 {
     tLines lines;
     char copy[4096];
-    char *name, *k, *v;
+    char *k, *v;
     int i, inSection = 0, result = -1;
 
     if (ReadLines(filePath, &lines) == 0)
     {
         for (i = 0; i < lines.count && result < 0; i++)
         {
-            snprintf(copy, sizeof(copy), "%s", lines.lines[i]);
-            if ((name = SectionOf(copy)) != NULL)
-                inSection = strcasecmp(name, section) == 0;
-            else if (inSection && KeyValueOf(copy, &k, &v) && strcasecmp(k, key) == 0)
+            if (EntryOf(lines.lines[i], section, &inSection, copy, sizeof(copy), &k, &v) == ENTRY_KEY && strcasecmp(k, key) == 0)
                 result = CopyCut(retVal, v, size);
         }
         FreeLines(&lines);
@@ -119,7 +135,7 @@ int GetPrivateProfileSection(const char *section, char *retVal, int size, const 
     tLines lines;
     char copy[4096];
     char entry[4096];
-    char *name, *k, *v;
+    char *k, *v;
     int i, len, inSection = 0, used = 0;
 
     if (size < 2)
@@ -128,10 +144,7 @@ int GetPrivateProfileSection(const char *section, char *retVal, int size, const 
     {
         for (i = 0; i < lines.count; i++)
         {
-            snprintf(copy, sizeof(copy), "%s", lines.lines[i]);
-            if ((name = SectionOf(copy)) != NULL)
-                inSection = strcasecmp(name, section) == 0;
-            else if (inSection && KeyValueOf(copy, &k, &v))
+            if (EntryOf(lines.lines[i], section, &inSection, copy, sizeof(copy), &k, &v) == ENTRY_KEY)
             {
                 len = snprintf(entry, sizeof(entry), "%s=%s", k, v);
                 if (used + len + 2 > size)
@@ -150,26 +163,18 @@ int64_t WritePrivateProfileString(const char *section, const char *key, const ch
 {
     tLines lines;
     char copy[4096];
-    char *name, *k = NULL, *v;
-    int i, inSection = 0, insertAt = -1, replaced = -1;
+    char *k = NULL, *v;
+    int i, entry, inSection = 0, insertAt = -1, replaced = -1;
     FILE *f;
 
     ReadLines(filePath, &lines);
     for (i = 0; i < lines.count && replaced < 0; i++)
     {
-        snprintf(copy, sizeof(copy), "%s", lines.lines[i]);
-        if ((name = SectionOf(copy)) != NULL)
-        {
-            inSection = strcasecmp(name, section) == 0;
-            if (inSection)
-                insertAt = i;
-        }
-        else if (inSection && KeyValueOf(copy, &k, &v))
-        {
+        entry = EntryOf(lines.lines[i], section, &inSection, copy, sizeof(copy), &k, &v);
+        if (entry != ENTRY_NONE)
             insertAt = i;
-            if (strcasecmp(k, key) == 0)
-                replaced = i;
-        }
+        if (entry == ENTRY_KEY && strcasecmp(k, key) == 0)
+            replaced = i;
     }
 
     if ((f = fopen(filePath, "w")) == NULL)
