@@ -160,7 +160,7 @@ namespace LandeNex
                 public static int COMPLETESCANFILE = START + 27;
                 public static int DELETESCANFILE = START + 28;
                 public static int RECOVERSCANFILE = START + 29;
-                public static int DELETEOLDFILESSCANFILE = START + 29;
+                public static int DELETEOLDFILESSCANFILE = START + 30;
             }
 
             public static class EFTUtility
@@ -548,7 +548,11 @@ namespace LandeNex
                         }
                     }
 
-                    iRetVal = Audit_Commit();
+                    int iCommitRetVal = Audit_Commit();
+                    if (iRetVal == 0)
+                    {
+                        iRetVal = iCommitRetVal;
+                    }
                 }
                 catch
                 {

@@ -48,6 +48,8 @@ namespace LandeNex
 
                 SizeF objStringSize1 = objGraphics.MeasureString(argErrorMessage[0], objFont1);
                 SizeF objStringSize2 = objGraphics.MeasureString("12345678901234567890123456789012345678901234567890", objFont2);
+                objGraphics.Dispose();
+                objBitmap.Dispose();
 
                 // if the filename is longer than what will fit, extend the image size to accomodate
                 objBitmap = new Bitmap(Math.Max(iErrorWordingWidth, Convert.ToInt32(objStringSize2.Width)),
@@ -73,7 +75,12 @@ namespace LandeNex
                 System.IO.MemoryStream ms = new MemoryStream();
             
                 objBitmap.Save(ms, argImageFormat);
-                return ms.GetBuffer();
+                objGraphics.Dispose();
+                objBitmap.Dispose();
+                objFont1.Dispose();
+                objFont2.Dispose();
+                sf.Dispose();
+                return ms.ToArray();
             }
             catch (Exception)
             {

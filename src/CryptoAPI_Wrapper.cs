@@ -86,7 +86,7 @@ namespace LandeNex
             int iReturnCode = CryptoAPI_DLL.CryptoAPIEx_DecryptTorranorData((int)ApplicationId, EncData, EncData.Length, pOut, ref iCryptBufferSize);
             if (iReturnCode == 0)
             {
-                pData = System.Text.Encoding.Default.GetString(pOut, 0, iCryptBufferSize); // CryptoAPI returns UTF characters, but this does the best it can to convert to ASCII
+                pData = System.Text.Encoding.UTF8.GetString(pOut, 0, iCryptBufferSize); // CryptoAPI returns the UTF-8 bytes that were encrypted
             }
 
             return iReturnCode;

@@ -33,7 +33,7 @@ namespace LandeNex
                 foreach (PropertyInfo info in propertiesFirst)
                 {
 
-                    dt.Columns.Add(info.Name, info.PropertyType);
+                    dt.Columns.Add(info.Name, System.Nullable.GetUnderlyingType(info.PropertyType) ?? info.PropertyType);
 
                     columns.Add(info.Name);
 

@@ -201,7 +201,7 @@ namespace LandeNex
             get
             {
                 DateTime theTime = System.DateTime.Now;
-                return theTime.Year * 10000 + System.DateTime.Now.Month * 100 + System.DateTime.Now.Day;
+                return theTime.Year * 10000 + theTime.Month * 100 + theTime.Day;
             }
         }
 
@@ -210,7 +210,7 @@ namespace LandeNex
             get
             {
                 DateTime theTime = System.DateTime.Now;
-                return theTime.Hour * 100 + System.DateTime.Now.Minute;
+                return theTime.Hour * 100 + theTime.Minute;
             }
         }
 
@@ -219,7 +219,7 @@ namespace LandeNex
             get
             {
                 DateTime theTime = System.DateTime.Now;
-                return theTime.Hour * 10000 + System.DateTime.Now.Minute * 100 + System.DateTime.Now.Second;
+                return theTime.Hour * 10000 + theTime.Minute * 100 + theTime.Second;
             }
         }
 
@@ -228,7 +228,7 @@ namespace LandeNex
             get
             {
                 DateTime theTime = System.DateTime.Now;
-                return theTime.Hour * 10000000 + System.DateTime.Now.Minute * 100000 + System.DateTime.Now.Second * 1000 + System.DateTime.Now.Millisecond;
+                return theTime.Hour * 10000000 + theTime.Minute * 100000 + theTime.Second * 1000 + theTime.Millisecond;
             }
         }
 

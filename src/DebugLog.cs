@@ -73,7 +73,7 @@ namespace LandeNex
             string[] ldata = Data.ToString().Split('|');
             if (ldata.Length > 2 )
             {
-                WriteStress(ldata[2],ldata[0], ldata[1]);
+                WriteStress(ldata[ldata.Length - 1], ldata[0], string.Join("|", ldata, 1, ldata.Length - 2));
             }
         }
 
@@ -83,7 +83,7 @@ namespace LandeNex
             try
             {
                 ConMan.GetAppConfig(out lLocation);
-                if ((lLocation == null) || (lLocation.Length > 0))
+                if ((lLocation != null) && (lLocation.Length > 0))
                     lLocation = string.Format(@"{0}\Data\Common\Diagnostics", lLocation);
                 else
                     lLocation = string.Format(@"C:\Torranor\DebugLog", DateTime.Now.ToString("yyyyMMdd"));
@@ -244,7 +244,7 @@ namespace LandeNex
                 Monitor.Enter(lvLockWriteObject);
 
                 ConMan.GetAppConfig(out lsDirStructure);
-                if ((lsDirStructure == null) || (lsDirStructure.Length > 0))
+                if ((lsDirStructure != null) && (lsDirStructure.Length > 0))
                     lsDirStructure = string.Format(@"{0}\Data\Common\Diagnostics\S{1}", lsDirStructure, DateTime.Now.ToString("yyyyMMdd"));
                 else
                     lsDirStructure = string.Format(@"C:\Torranor\DebugLog\S{0}", DateTime.Now.ToString("yyyyMMdd"));

@@ -15,8 +15,7 @@ namespace LandeNex
             if (iIndex > 0)
             {
                 int Index = SystemPath.Substring(0, iIndex).LastIndexOf(';');
-                if (Index > 0)
-                    Value = SystemPath.Substring(Index + 1, (iIndex - Index) + 7);
+                Value = SystemPath.Substring(Index + 1, (iIndex - Index) + 7);
             }
             return Value;
         }

@@ -41,11 +41,18 @@ namespace LandeNex
         public string[] ReadSection(string section)
         {
             StringBuilder returnValue = new StringBuilder();
-            IntPtr pReturnedString = Marshal.AllocCoTaskMem(255);
+            int lvSize = 255;
+            IntPtr pReturnedString = Marshal.AllocCoTaskMem(lvSize);
 
             try
             {
-                int bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, 255, ovINIFileName);
+                int bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, lvSize, ovINIFileName);
+                while (bytesReturned == lvSize - 2) // the section did not fit: read it again into a larger buffer
+                {
+                    lvSize *= 2;
+                    pReturnedString = Marshal.ReAllocCoTaskMem(pReturnedString, lvSize);
+                    bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, lvSize, ovINIFileName);
+                }
 
                 for (int i = 0; i < bytesReturned - 1; i++)
                 {

@@ -30,7 +30,7 @@ namespace LandeNex
             des.Mode = CipherMode.ECB;
 
             ICryptoTransform desEncrypt = des.CreateEncryptor();
-            var buff = System.Text.ASCIIEncoding.ASCII.GetBytes(argTextToEncrypt);
+            var buff = Encoding.UTF8.GetBytes(argTextToEncrypt);
             return Convert.ToBase64String(desEncrypt.TransformFinalBlock(buff, 0, buff.Length));
         }
 
@@ -44,7 +44,7 @@ namespace LandeNex
 
             ICryptoTransform desEncrypt = des.CreateDecryptor();
             byte[] buff = Convert.FromBase64String(argEncryptedText);
-            return ASCIIEncoding.ASCII.GetString(desEncrypt.TransformFinalBlock(buff, 0, buff.Length));
+            return Encoding.UTF8.GetString(desEncrypt.TransformFinalBlock(buff, 0, buff.Length));
 
         }
 
@@ -60,9 +60,9 @@ namespace LandeNex
 
                 return strDecrypt.Trim();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                throw;
             }
         }
         private static string EncryptWithProtectData(string argTextToEncrypt)
@@ -78,9 +78,9 @@ namespace LandeNex
 
                 return strEnc;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                throw;
             }
         }
 

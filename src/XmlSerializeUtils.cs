@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.IO;
 using System.Xml.Serialization;
@@ -14,6 +16,38 @@ namespace LandeNex
     /// </summary>
     public class XmlSerializeUtils
     {
+        /// <summary> Lets the binary formatter make only the types that the expected type's fields can hold </summary>
+        private class ExpectedTypesBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> ovTypes = new HashSet<Type>();
+
+            public ExpectedTypesBinder(Type argType)
+            {
+                Add(argType);
+            }
+
+            private void Add(Type argType)
+            {
+                if (argType == null || !ovTypes.Add(argType))
+                    return;
+                Add(argType.GetElementType());
+                foreach (Type lvArgument in argType.GetGenericArguments())
+                    Add(lvArgument);
+                for (Type lvType = argType; lvType != null; lvType = lvType.BaseType)
+                    foreach (FieldInfo lvField in lvType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!lvField.IsNotSerialized)
+                            Add(lvField.FieldType);
+            }
+
+            public override Type BindToType(string argAssemblyName, string argTypeName)
+            {
+                Type lvType = Type.GetType(argTypeName + ", " + argAssemblyName);
+                if (lvType == null || !ovTypes.Contains(lvType))
+                    throw new SerializationException("Unexpected type " + argTypeName);
+                return lvType;
+            }
+        }
+
         /// <summary> from </summary>
         /// <typeparam name="T">from string to Object</typeparam> 
         /// <param name="argXml">xml string</param> 
@@ -89,6 +123,12 @@ namespace LandeNex
         public static void SerializeXmlStringFile<T>(T obj, String argFileName)
         {
             string sFileName = argFileName;
+            string XmlMessage = ToXML<T>(obj);
+
+            if (XmlMessage == null)
+            {
+                throw new Exception("Can't serialize " + typeof(T).Name + " to " + argFileName);
+            }
 
             try
             {
@@ -100,8 +140,6 @@ namespace LandeNex
             catch (Exception)
             {
             }
-
-            string XmlMessage = ToXML<T>(obj);
 
             TextWriter tw = new StreamWriter(sFileName);
             tw.Write(XmlMessage);
@@ -141,7 +179,7 @@ namespace LandeNex
                 memoryStream.Write(argXml, 0, argXml.Length);
                 memoryStream.Position = 0;
 
-                var serializer = new BinaryFormatter();
+                var serializer = new BinaryFormatter() { Binder = new ExpectedTypesBinder(typeof(T)) };
                 try
                 {
                     obj = (T)serializer.Deserialize(memoryStream);
@@ -165,7 +203,7 @@ namespace LandeNex
             {
                 var allBytes = File.ReadAllBytes(argFileName);
 
-                return XmlSerializeUtils.FromBytes<T>(allBytes);
+                return XmlSerializeUtils.FromBytes<T>(allBytes) ?? throw new SerializationException("Can't deserialize " + typeof(T).Name);
             }
             catch (Exception ex)
             {

@@ -78,17 +78,21 @@ int Audit_Event(int MessageId, const char *Operator, int Application, int Busine
                 int64_t Run, int64_t Batch, const char *CSVDataBuffer)
 {
     char line[4096];
-    snprintf(line, sizeof(line), "EVENT,%d,%d,%d,%s,%d,%d,%d,%lld,%lld,%s", gTransportId, gAppInstanceId, MessageId,
+    int len = snprintf(line, sizeof(line), "EVENT,%d,%d,%d,%s,%d,%d,%d,%lld,%lld,%s", gTransportId, gAppInstanceId, MessageId,
              Operator != NULL ? Operator : "", Application, BusinessDate, Worksource, (long long)Run, (long long)Batch,
              CSVDataBuffer != NULL ? CSVDataBuffer : "");
+    if (len >= (int)sizeof(line))
+        return 1; /* a record longer than a line is refused, not cut */
     return AddPending(line);
 }
 
 int Audit_ItemEvent(int MessageId, int64_t DIN, const char *CSVDataBuffer)
 {
     char line[4096];
-    snprintf(line, sizeof(line), "ITEM,%d,%d,%d,%lld,%s", gTransportId, gAppInstanceId, MessageId, (long long)DIN,
+    int len = snprintf(line, sizeof(line), "ITEM,%d,%d,%d,%lld,%s", gTransportId, gAppInstanceId, MessageId, (long long)DIN,
              CSVDataBuffer != NULL ? CSVDataBuffer : "");
+    if (len >= (int)sizeof(line))
+        return 1; /* a record longer than a line is refused, not cut */
     return AddPending(line);
 }
 

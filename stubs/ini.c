@@ -148,7 +148,14 @@ int GetPrivateProfileSection(const char *section, char *retVal, int size, const 
             {
                 len = snprintf(entry, sizeof(entry), "%s=%s", k, v);
                 if (used + len + 2 > size)
+                {
+                    /* Win32: as much as fits, and nSize - 2 to say the buffer was too small */
+                    if (used < size - 2)
+                        memcpy(retVal + used, entry, size - 2 - used);
+                    used = size - 2;
+                    retVal[size - 1] = '\0';
                     break;
+                }
                 memcpy(retVal + used, entry, len + 1);
                 used += len + 1;
             }

@@ -53,6 +53,10 @@ namespace LandeNex.Tests
             Assert.EndsWith(",2,bob,22,0,0,0,0,second", lvLines[1]);
 
             Assert.Equal(-1, AuditCaptureAPI.AuditMethods.Audit_EventList(new byte[] { 1, 2, 3 }));
+
+            lvRecords[1].CSVDataBuffer = new string('x', 5000);
+            Assert.NotEqual(0, AuditCaptureAPI.AuditMethods.Audit_EventList(lvRecords));
+            Assert.NotEqual(AuditCaptureAPI.AuditMessages.ScannerClient.RECOVERSCANFILE, AuditCaptureAPI.AuditMessages.ScannerClient.DELETEOLDFILESSCANFILE);
         }
 
         [Fact]

@@ -33,6 +33,9 @@ namespace LandeNex.Tests
                 Environment.SetEnvironmentVariable("PATH", @"C:\Windows;C:\App\Programs;C:\Other");
                 Assert.Equal(@"C:\App\Programs", Folders.GetProgramsFolderFromPATH());
 
+                Environment.SetEnvironmentVariable("PATH", @"C:\App\Programs;C:\Windows");
+                Assert.Equal(@"C:\App\Programs", Folders.GetProgramsFolderFromPATH());
+
                 Environment.SetEnvironmentVariable("PATH", @"C:\Windows;C:\Other");
                 Assert.Equal("", Folders.GetProgramsFolderFromPATH());
             }

@@ -23,6 +23,14 @@ namespace LandeNex.Tests
             Assert.Equal(new[] { "Name=BACKUP", "Port=8080" }, lvIni.ReadSection("Server"));
             Assert.Equal(new[] { "Port=7001" }, lvIni.ReadSection("Client"));
             Assert.Equal("", new INIFiles(lvFile + ".missing").IniReadValue("Server", "Name"));
+
+            for (int i = 0; i < 40; i++)
+            {
+                lvIni.IniWriteValue("Long", "Key" + i, "Value" + i);
+            }
+            string[] lvLong = lvIni.ReadSection("Long");
+            Assert.Equal(40, lvLong.Length);
+            Assert.Equal("Key39=Value39", lvLong[39]);
             File.Delete(lvFile);
         }
     }

@@ -29,6 +29,7 @@ namespace LandeNex.Tests
             Assert.DoesNotContain("/", lvEncrypted);
             Assert.DoesNotContain("=", lvEncrypted);
             Assert.Equal(lvText, Security.DecryptStringFromUrlKey(lvEncrypted, "url-key"));
+            Assert.ThrowsAny<Exception>(() => Security.DecryptStringFromUrl("not a token"));
         }
 
         [Fact]

@@ -11,6 +11,13 @@ namespace LandeNex.Tests
     {
         public string Name { get; set; }
         public int Branch { get; set; }
+        public DateTime? Opened { get; set; }
+    }
+
+    [Serializable]
+    public class Envelope
+    {
+        public object Payload;
     }
 
     public class SerializationTests
@@ -31,6 +38,8 @@ namespace LandeNex.Tests
             XmlSerializeUtils.SerializeXmlStringFile(Jane(), lvFile);
             XmlSerializeUtils.SerializeXmlStringFile(new Customer { Name = "Ann" }, lvFile);
             Assert.Equal("Ann", XmlSerializeUtils.DeserializeXmlStringFile<Customer>(lvFile).Name);
+            Assert.ThrowsAny<Exception>(() => XmlSerializeUtils.SerializeXmlStringFile(new Dictionary<string, int>(), lvFile));
+            Assert.Equal("Ann", XmlSerializeUtils.DeserializeXmlStringFile<Customer>(lvFile).Name);
             File.Delete(lvFile);
 
             Assert.Throws<Exception>(() => XmlSerializeUtils.DeserializeXmlStringFile<Customer>(lvFile));
@@ -42,6 +51,7 @@ namespace LandeNex.Tests
             byte[] lvBytes = XmlSerializeUtils.ToXMLBytes(Jane());
             Assert.Equal("Jane", XmlSerializeUtils.FromBytes<Customer>(lvBytes).Name);
             Assert.Null(XmlSerializeUtils.FromBytes<Customer>(new byte[] { 1, 2, 3 }));
+            Assert.Null(XmlSerializeUtils.FromBytes<Envelope>(XmlSerializeUtils.ToXMLBytes(new Envelope { Payload = Jane() })));
 
             string lvFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bin");
             Assert.True(XmlSerializeUtils.SerializeXmlDataFile(lvFile, Jane()));
@@ -58,6 +68,8 @@ namespace LandeNex.Tests
 
             Assert.Equal("Customers", lvTable.TableName);
             Assert.Equal(typeof(int), lvTable.Columns["Branch"].DataType);
+            Assert.Equal(typeof(DateTime), lvTable.Columns["Opened"].DataType);
+            Assert.Equal(DBNull.Value, lvTable.Rows[0]["Opened"]);
             Assert.Equal(2, lvTable.Rows.Count);
             Assert.Equal("Ann", lvTable.Rows[1]["Name"]);
             Assert.Empty(DataTableUtils.convert2Table(new List<Customer>()).Columns);
