@@ -46,12 +46,12 @@ namespace LandeNex
 
             try
             {
-                int bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, lvSize, ovINIFileName);
-                while (bytesReturned == lvSize - 2) // the section did not fit: read it again into a larger buffer
+                int bytesReturned;
+                while ((bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, lvSize, ovINIFileName)) == lvSize - 2)
                 {
+                    // the section did not fit: read it again into a larger buffer
                     lvSize *= 2;
                     pReturnedString = Marshal.ReAllocCoTaskMem(pReturnedString, lvSize);
-                    bytesReturned = INIFiles.GetPrivateProfileSection(section, pReturnedString, lvSize, ovINIFileName);
                 }
 
                 for (int i = 0; i < bytesReturned - 1; i++)

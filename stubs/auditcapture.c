@@ -53,8 +53,11 @@ static int AuditFile(const char *key, char *path)
     return path[0] != '\0';
 }
 
-static int AddPending(const char *line)
+/* Keeps the line for the next commit; a record that was cut to fit the line is refused. */
+static int AddPending(const char *line, int cut)
 {
+    if (cut)
+        return 1;
     pthread_mutex_lock(&gLock);
     gPending = realloc(gPending, sizeof(char *) * (gPendingCount + 1));
     gPending[gPendingCount++] = strdup(line);
@@ -81,9 +84,7 @@ int Audit_Event(int MessageId, const char *Operator, int Application, int Busine
     int len = snprintf(line, sizeof(line), "EVENT,%d,%d,%d,%s,%d,%d,%d,%lld,%lld,%s", gTransportId, gAppInstanceId, MessageId,
              Operator != NULL ? Operator : "", Application, BusinessDate, Worksource, (long long)Run, (long long)Batch,
              CSVDataBuffer != NULL ? CSVDataBuffer : "");
-    if (len >= (int)sizeof(line))
-        return 1; /* a record longer than a line is refused, not cut */
-    return AddPending(line);
+    return AddPending(line, len >= (int)sizeof(line));
 }
 
 int Audit_ItemEvent(int MessageId, int64_t DIN, const char *CSVDataBuffer)
@@ -91,9 +92,7 @@ int Audit_ItemEvent(int MessageId, int64_t DIN, const char *CSVDataBuffer)
     char line[4096];
     int len = snprintf(line, sizeof(line), "ITEM,%d,%d,%d,%lld,%s", gTransportId, gAppInstanceId, MessageId, (long long)DIN,
              CSVDataBuffer != NULL ? CSVDataBuffer : "");
-    if (len >= (int)sizeof(line))
-        return 1; /* a record longer than a line is refused, not cut */
-    return AddPending(line);
+    return AddPending(line, len >= (int)sizeof(line));
 }
 
 int Audit_Commit(void)
