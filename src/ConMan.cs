@@ -132,7 +132,7 @@ namespace LandeNex
                 [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MAX_NAME_SIZE)]
                 public string UserName;
                 [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MAX_NAME_SIZE)]
-                public string Name;
+                public string Password;
                 [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MAX_NAME_SIZE)]
                 public string ServerName;
                 [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MAX_NAME_SIZE)]
@@ -435,7 +435,7 @@ namespace LandeNex
          pConfig.StcSize = size;
          retVal = ConmanDLL.GetArchiveSQLConfig(pConfig);
          argUserName = pConfig.UserName;
-         argPassword = pConfig.Name;
+         argPassword = pConfig.Password;
          argServerName = pConfig.ServerName;
          argDatabaseName = pConfig.DatabaseName;
          argTableName = pConfig.TableName;

@@ -13,7 +13,7 @@ namespace LandeNex
         private bool ReadDefaultDBase;
 
         private string ovArchUserName;
-        private string ovArchName;
+        private string ovArchPassword;
         private string ovArchServerName;
         private string ovArchDatabaseName;
         private string ovArchTableName;
@@ -97,7 +97,7 @@ namespace LandeNex
         private void ReadArchiveSQLConfig()
         {
             if (ConMan.GetArchiveSQLConfig(out ovArchUserName,
-                                          out ovArchName,
+                                          out ovArchPassword,
                                           out ovArchServerName,
                                           out ovArchDatabaseName,
                                           out ovArchTableName,
@@ -252,7 +252,7 @@ namespace LandeNex
                 {
                     ReadArchiveSQLConfig();
                 }
-                return ovArchName;
+                return ovArchPassword;
             }
         }
 

@@ -46,7 +46,7 @@ typedef struct
 {
     int32_t StcSize;
     char UserName[MAX_NAME_SIZE];
-    char Name[MAX_NAME_SIZE];
+    char Password[MAX_NAME_SIZE];
     char ServerName[MAX_NAME_SIZE];
     char DatabaseName[MAX_NAME_SIZE];
     char TableName[MAX_NAME_SIZE];
@@ -208,7 +208,7 @@ int GetArchiveSQLConfig(tArchSQLConfig *cfg)
     if (f == NULL)
         return 1;
     STR(f, "ArchiveSQL", cfg, UserName);
-    STR(f, "ArchiveSQL", cfg, Name);
+    STR(f, "ArchiveSQL", cfg, Password);
     STR(f, "ArchiveSQL", cfg, ServerName);
     STR(f, "ArchiveSQL", cfg, DatabaseName);
     STR(f, "ArchiveSQL", cfg, TableName);
