@@ -211,7 +211,7 @@ namespace LandeNex
 
             //type stat statistics record
             [DllImport("AuditCapture.dll", EntryPoint = "Stats_AddStatisticEx")]
-            public static extern int Stats_AddStatisticEx(tBaseStatisticsRec test);
+            public static extern int Stats_AddStatisticEx(tBaseStatisticsRec StatisticsRec);
         }
 
         [Serializable]

@@ -66,25 +66,25 @@ namespace LandeNex
             public static extern int GetTraceFileName(string argAppName, StringBuilder argStr, int argSize);
 
             [DllImport("Conman.DLL", EntryPoint = "GetArchivePortConfig")]
-            public static extern int GetArchivePortConfig([In, Out] tArchivePortConfig argAppConfig);
+            public static extern int GetArchivePortConfig([In, Out] tArchivePortConfig argArchivePortConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "GetArchiveServerMachineName")]
             public static extern int GetArchiveServerMachineName(StringBuilder argStr);
 
             [DllImport("Conman.DLL", EntryPoint = "GetItemUpdateConfig")]
-            public static extern int GetItemUpdateConfig([In, Out] tItemUpdateConfig argAppConfig);
+            public static extern int GetItemUpdateConfig([In, Out] tItemUpdateConfig argItemUpdateConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "GetImageLocConfig")]
-            public static extern int GetImageLocConfig(int Location, [In, Out] tImageLocConfig appTrackId);
+            public static extern int GetImageLocConfig(int Location, [In, Out] tImageLocConfig argImageLocConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "GetArchiveStatsConfig")]
             public static extern int GetArchiveStatsConfig([In, Out] tArchiveStatsConfig argArchStatsConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "GetSensitiveFieldsConfig")]
-            public static extern int GetSensitiveFieldsConfig([In, Out] tSensitiveFieldsConfig argArchStatsConfig);
+            public static extern int GetSensitiveFieldsConfig([In, Out] tSensitiveFieldsConfig argSensitiveFieldsConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "LoadTorranorSecurityConfig")]
-            public static extern int LoadTorranorSecurityConfig([In, Out] tTorranorSecurityData argArchSecurityConfig);
+            public static extern int LoadTorranorSecurityConfig([In, Out] tTorranorSecurityData argSecurityConfig);
 
             [DllImport("Conman.DLL", EntryPoint = "Config_SignalMailSlot")]
       
