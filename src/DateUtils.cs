@@ -26,13 +26,13 @@ namespace LandeNex
         public DateClass(int arg_dateTime)
         {
             int iYear = arg_dateTime / 10000;
+            int iMonth;
             int iDay;
-            int iMonth = arg_dateTime / 10000;
 
-            iMonth = (int)SqlInt32.Mod(arg_dateTime, 100);
-            iDay = (int)SqlInt32.Mod(arg_dateTime / 100, 100);
+            iDay = (int)SqlInt32.Mod(arg_dateTime, 100);
+            iMonth = (int)SqlInt32.Mod(arg_dateTime / 100, 100);
 
-            ovDateTime = new DateTime(iYear, iDay, iMonth, 0, 0, 0, 0);
+            ovDateTime = new DateTime(iYear, iMonth, iDay, 0, 0, 0, 0);
             ovDateInteger = arg_dateTime;
         }
 
@@ -235,26 +235,26 @@ namespace LandeNex
         public static string GetShortFormat(int argDate)
         {
             int iYear = argDate / 10000;
+            int iMonth;
             int iDay;
-            int iMonth = argDate / 10000;
 
-            iMonth = (int)SqlInt32.Mod(argDate, 100);
-            iDay = (int)SqlInt32.Mod(argDate / 100, 100);
+            iDay = (int)SqlInt32.Mod(argDate, 100);
+            iMonth = (int)SqlInt32.Mod(argDate / 100, 100);
 
-            DateTime dateTime = new DateTime(iYear, iDay, iMonth, 0, 0, 0, 0);
+            DateTime dateTime = new DateTime(iYear, iMonth, iDay, 0, 0, 0, 0);
             return dateTime.ToShortDateString();
         }
 
         public static string GetLongFormat(int argDate)
         {
             int iYear = argDate / 10000;
+            int iMonth;
             int iDay;
-            int iMonth = argDate / 10000;
 
-            iMonth = (int)SqlInt32.Mod(argDate, 100);
-            iDay = (int)SqlInt32.Mod(argDate / 100, 100);
+            iDay = (int)SqlInt32.Mod(argDate, 100);
+            iMonth = (int)SqlInt32.Mod(argDate / 100, 100);
 
-            DateTime dateTime = new DateTime(iYear, iDay, iMonth, 0, 0, 0, 0);
+            DateTime dateTime = new DateTime(iYear, iMonth, iDay, 0, 0, 0, 0);
             return dateTime.ToLongDateString();
         }
 
