@@ -22,29 +22,29 @@ namespace LandeNex
                 string strErrorWordingFont2 = "Arial";
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImageWidth"] != null)
-                    iErrorWordingWidth = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImageWidth"].ToString());
+                    iErrorWordingWidth = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImageWidth"]);
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImageHeight"] != null)
-                    iErrorWordingHeigth =  Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImageHeight"].ToString());
+                    iErrorWordingHeigth =  Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImageHeight"]);
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize1"] != null)
-                    iErrorWordingFont1Size =  Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize1"].ToString());
+                    iErrorWordingFont1Size =  Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize1"]);
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagelvfontSize2"] != null)
-                    iErrorWordingFont2Size = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagelvfontSize2"].ToString());
+                    iErrorWordingFont2Size = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagelvfontSize2"]);
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefont1"] != null)
-                    strErrorWordingFont1 = System.Configuration.ConfigurationManager.AppSettings.Get("ErrorImagefont1").ToString();
+                    strErrorWordingFont1 = System.Configuration.ConfigurationManager.AppSettings.Get("ErrorImagefont1");
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefont2"] != null)
-                    strErrorWordingFont2 = System.Configuration.ConfigurationManager.AppSettings.Get("ErrorImagefont2").ToString();
+                    strErrorWordingFont2 = System.Configuration.ConfigurationManager.AppSettings.Get("ErrorImagefont2");
 
 
                 Bitmap objBitmap = new Bitmap(iErrorWordingWidth, iErrorWordingHeigth);
                 Graphics objGraphics = Graphics.FromImage(objBitmap);
 
-                Font objFont1 = new Font(strErrorWordingFont1, (float)iErrorWordingFont1Size);
-                Font objFont2 = new Font(strErrorWordingFont2, (float)iErrorWordingFont2Size);
+                Font objFont1 = new Font(strErrorWordingFont1, iErrorWordingFont1Size);
+                Font objFont2 = new Font(strErrorWordingFont2, iErrorWordingFont2Size);
 
                 SizeF objStringSize1 = objGraphics.MeasureString(argErrorMessage[0], objFont1);
                 SizeF objStringSize2 = objGraphics.MeasureString("12345678901234567890123456789012345678901234567890", objFont2);

@@ -61,7 +61,7 @@ namespace LandeNex
 
         public static void WriteAnyc(string argApplication, string argAudLine)
         {
-            if( ConfigurationManager.AppSettings["StressTesting"] != null && ConfigurationManager.AppSettings["StressTesting"].ToString() == "1")
+            if( ConfigurationManager.AppSettings["StressTesting"] != null && ConfigurationManager.AppSettings["StressTesting"] == "1")
             { 
                 Thread olSaveFile = new Thread(Write);
                 olSaveFile.Start(argApplication + "|" + argAudLine + "|" + "StressTesting");
@@ -133,7 +133,7 @@ namespace LandeNex
             var ldLogging = ConfigurationManager.AppSettings["LogLevel"];
             if (ldLogging != null)
             {
-                switch (ConfigurationManager.AppSettings["LogLevel"].ToString().ToUpper())
+                switch (ldLogging.ToUpper())
                 {
                     case "DEBUG":
                         ldLogConfigLevel = LogLevel.Debug;

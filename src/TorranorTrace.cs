@@ -73,7 +73,7 @@ namespace LandeNex
         {
             try
             {
-                TraceMethods.TraceString((int)0, (int)0, (int)0, argMessage );
+                TraceMethods.TraceString(0, 0, 0, argMessage );
             }
             catch
             {
