@@ -479,8 +479,7 @@ namespace LandeNex
             {
                 try
                 {
-                    int iLogResult = AuditCaptureDLL.Stats_AddStatisticEx(argStat);
-                    return iLogResult;
+                    return AuditCaptureDLL.Stats_AddStatisticEx(argStat);
                 }
                 catch (Exception)
                 {

@@ -50,8 +50,7 @@ namespace LandeNex
 
         public static int CryptoAPI_SetupEncryptTorranorData(eAPPLICATION_ID ApplicationId)
         {
-            int iReturnCode = CryptoAPI_DLL.CryptoAPIEx_SetupEncryptTorranorData((int)ApplicationId);
-            return iReturnCode;
+            return CryptoAPI_DLL.CryptoAPIEx_SetupEncryptTorranorData((int)ApplicationId);
         }
         public static int CryptoAPI_EncryptTorranorData(eAPPLICATION_ID ApplicationId, eAPPLICATION_TYPE ApplicationType, string pData, out string EncDataB64)
         {
@@ -72,9 +71,9 @@ namespace LandeNex
         public static int CryptoAPI_DecryptTorranorData(eAPPLICATION_ID ApplicationId, string EncDataB64, out string pData)
         {
 
-            int iCryptBufferSize = 0;
+            int iCryptBufferSize;
 
-            byte[] pOut = null;
+            byte[] pOut;
             pData = "";
 
             pOut = new byte[1024];

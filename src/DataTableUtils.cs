@@ -57,9 +57,7 @@ namespace LandeNex
             {
                 PropertyInfo info = instance.GetType().GetProperty(columns[i]);
 
-                object data = info.GetValue(instance, null);
-
-                values[i] = data;
+                values[i] = info.GetValue(instance, null);
             }
             return values;
         }

@@ -293,7 +293,7 @@ namespace LandeNex
             {
                 Write("WebGeneral", argAudLine);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -309,8 +309,7 @@ namespace LandeNex
                 if (currentTarget != null)
                 {
                     var fileTarget = (currentTarget as NLog.Targets.FileTarget);
-                    var tempFileName = fileTarget.FileName;
-                    fileName = tempFileName.Render(NLog.LogEventInfo.CreateNullEvent());
+                    fileName = fileTarget.FileName.Render(NLog.LogEventInfo.CreateNullEvent());
                 }
             }
 

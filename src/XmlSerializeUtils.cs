@@ -54,8 +54,6 @@ namespace LandeNex
         /// <returns>deserialize object</returns>
         public static T From<T>(string argXml) where T : class, new()
         {
-            T obj = new T();
-
             System.Text.Encoding encoding = new System.Text.UTF8Encoding();
             byte[] requestBytes = encoding.GetBytes(argXml);
             MemoryStream memoryStream = new MemoryStream();
@@ -65,9 +63,7 @@ namespace LandeNex
             XmlReader xr = new XmlTextReader(memoryStream) { XmlResolver = null, DtdProcessing = DtdProcessing.Prohibit };
             XmlSerializer serializer = new XmlSerializer(typeof(T));
 
-            obj = (T)serializer.Deserialize(xr);
-
-            return obj;
+            return (T)serializer.Deserialize(xr);
         }
 
         /// <summary>  To xml </summary>
@@ -88,11 +84,9 @@ namespace LandeNex
                 namespaces.Add("", "");
                 serializer.Serialize(writer, obj, namespaces);
 
-                memoryStream = (MemoryStream)writer.BaseStream;
-
                 return encoding.GetString(memoryStream.ToArray());
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -100,19 +94,13 @@ namespace LandeNex
 
         public static T DeserializeXmlStringFile<T>(string argFileName) where T : class, new()
         {
-            T obj = new T();
-
-            string sFileName = argFileName;
-
-            if (File.Exists(sFileName))
+            if (File.Exists(argFileName))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
-                using (TextReader reader = new StreamReader(sFileName))
+                using (TextReader reader = new StreamReader(argFileName))
                 {
-                    obj = (T)serializer.Deserialize(reader);
+                    return (T)serializer.Deserialize(reader);
                 }
-
-                return obj;
             }
             else
             {
@@ -122,7 +110,6 @@ namespace LandeNex
 
         public static void SerializeXmlStringFile<T>(T obj, String argFileName)
         {
-            string sFileName = argFileName;
             string XmlMessage = ToXML<T>(obj);
 
             if (XmlMessage == null)
@@ -132,16 +119,16 @@ namespace LandeNex
 
             try
             {
-                if (File.Exists(sFileName))
+                if (File.Exists(argFileName))
                 {
-                    System.IO.File.Delete(sFileName);
+                    System.IO.File.Delete(argFileName);
                 }
             }
             catch (Exception)
             {
             }
 
-            TextWriter tw = new StreamWriter(sFileName);
+            TextWriter tw = new StreamWriter(argFileName);
             tw.Write(XmlMessage);
             tw.Close();
 
@@ -161,7 +148,7 @@ namespace LandeNex
                     serializer.Serialize(stream, obj);
                     return stream.ToArray();
                 }
-                catch (SerializationException ex)
+                catch (SerializationException)
                 {
                     return null;
                 }
@@ -170,8 +157,6 @@ namespace LandeNex
 
         public static T FromBytes<T>(byte[] argXml) where T : class, new()
         {
-            T obj = new T();
-
             MemoryStream memoryStream = new MemoryStream();
 
             try
@@ -182,15 +167,14 @@ namespace LandeNex
                 var serializer = new BinaryFormatter() { Binder = new ExpectedTypesBinder(typeof(T)) };
                 try
                 {
-                    obj = (T)serializer.Deserialize(memoryStream);
-                    return obj;
+                    return (T)serializer.Deserialize(memoryStream);
                 }
-                catch (SerializationException ex)
+                catch (SerializationException)
                 {
                     return default(T);
                 }
             }
-            catch (Exception exx)
+            catch (Exception)
             {
                 return default(T);
             }
@@ -224,7 +208,7 @@ namespace LandeNex
 
                     return true;
                 }
-                catch (SerializationException ex)
+                catch (SerializationException)
                 {
                     return false;
                 }
