@@ -50,38 +50,22 @@ namespace LandeNex
 
         private static string DecryptWithProtectData(string argEncryptedText)
         {
-            try
-            {
-                int iLen = argEncryptedText.Length;
+            byte[] byUnEncrypt = Convert.FromBase64String(argEncryptedText);
+            System.Security.Cryptography.ProtectedMemory.Unprotect(byUnEncrypt, MemoryProtectionScope.SameProcess);
+            string strDecrypt = Encoding.ASCII.GetString(byUnEncrypt);
 
-                byte[] byUnEncrypt = Convert.FromBase64String(argEncryptedText); ;
-                System.Security.Cryptography.ProtectedMemory.Unprotect(byUnEncrypt, MemoryProtectionScope.SameProcess);
-                string strDecrypt = Encoding.ASCII.GetString(byUnEncrypt);
-
-                return strDecrypt.Trim();
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            return strDecrypt.Trim();
         }
         private static string EncryptWithProtectData(string argTextToEncrypt)
         {
-            try
-            {
-                short bsize = (short)(16 - argTextToEncrypt.Length % 16); // byte size to pad buffer to 
-                string strMsg = argTextToEncrypt.PadRight(argTextToEncrypt.Length + bsize, ' ');
-                byte[] bSnap = System.Text.ASCIIEncoding.ASCII.GetBytes(strMsg);
+            short bsize = (short)(16 - argTextToEncrypt.Length % 16); // byte size to pad buffer to 
+            string strMsg = argTextToEncrypt.PadRight(argTextToEncrypt.Length + bsize, ' ');
+            byte[] bSnap = System.Text.ASCIIEncoding.ASCII.GetBytes(strMsg);
 
-                System.Security.Cryptography.ProtectedMemory.Protect(bSnap, MemoryProtectionScope.SameProcess);
-                string strEnc = Convert.ToBase64String(bSnap);
+            System.Security.Cryptography.ProtectedMemory.Protect(bSnap, MemoryProtectionScope.SameProcess);
+            string strEnc = Convert.ToBase64String(bSnap);
 
-                return strEnc;
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            return strEnc;
         }
 
 
