@@ -78,8 +78,8 @@ namespace LandeNex
             {
                 if (!this.ReadDefaultDBase)
                 {
-                    int sResult = ConMan.GetAppConfig(out ovDefaultDBase);
-                    if (sResult > 0)
+                    int iResult = ConMan.GetAppConfig(out ovDefaultDBase);
+                    if (iResult > 0)
                     {
                         ThrowConmanError();
                     }

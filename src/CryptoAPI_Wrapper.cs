@@ -62,9 +62,9 @@ namespace LandeNex
 
             if (iReturnCode == 0)
             {
-                byte[] DecryptedData = new byte[iOutDataBufferSize];
-                Buffer.BlockCopy(EncData, 0, DecryptedData, 0, iOutDataBufferSize);
-                EncDataB64 = Convert.ToBase64String(DecryptedData, Base64FormattingOptions.None);
+                byte[] EncryptedData = new byte[iOutDataBufferSize];
+                Buffer.BlockCopy(EncData, 0, EncryptedData, 0, iOutDataBufferSize);
+                EncDataB64 = Convert.ToBase64String(EncryptedData, Base64FormattingOptions.None);
             }
             return iReturnCode;
         }

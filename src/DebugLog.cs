@@ -161,8 +161,8 @@ namespace LandeNex
                 }
             }
             // Rule to set the ldLogConfigLevel verbosity
-            var rule2 = new NLog.Config.LoggingRule("*", ldLogConfigLevel, logfile);
-            config.LoggingRules.Add(rule2);
+            var rule = new NLog.Config.LoggingRule("*", ldLogConfigLevel, logfile);
+            config.LoggingRules.Add(rule);
 
             LogManager.Configuration = config;
 

@@ -11,18 +11,18 @@ namespace LandeNex
             string Value = "";
             string SystemPath = Environment.GetEnvironmentVariable("PATH");
 
-            int iIndex = SystemPath.ToUpper().IndexOf(@"PROGRAMS;");
-            if (iIndex > 0)
+            int iProgramsIndex = SystemPath.ToUpper().IndexOf(@"PROGRAMS;");
+            if (iProgramsIndex > 0)
             {
-                int Index = SystemPath.Substring(0, iIndex).LastIndexOf(';');
-                Value = SystemPath.Substring(Index + 1, (iIndex - Index) + 7);
+                int iSeparatorIndex = SystemPath.Substring(0, iProgramsIndex).LastIndexOf(';');
+                Value = SystemPath.Substring(iSeparatorIndex + 1, (iProgramsIndex - iSeparatorIndex) + 7);
             }
             return Value;
         }
 
-        public static long GetDirectorySize(string p)
+        public static long GetDirectorySize(string argPath)
         {
-            string[] files = Directory.GetFiles(p, "*.*", SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(argPath, "*.*", SearchOption.AllDirectories);
             long size = 0;
             foreach (string name in files)
             {

@@ -67,15 +67,15 @@ namespace LandeNex
         public static Boolean ABARTValid(string argValueToTest)
         {
             var valid = false;
-            int[] wight = { 3, 7, 1 };
-            Int32 cash = 0;
+            int[] weights = { 3, 7, 1 };
+            Int32 checksum = 0;
             if (argValueToTest.Length == 9 && StringHasOnlyNumbericalValues(argValueToTest))
             {
                 for (int i = 0; i < 9; i++)
                 {
-                    cash += (argValueToTest[i] - '0') * wight[i % 3];
+                    checksum += (argValueToTest[i] - '0') * weights[i % 3];
                 }
-                valid = cash % 10 == 0;
+                valid = checksum % 10 == 0;
             }
             return valid;
         }
