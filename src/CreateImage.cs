@@ -30,8 +30,8 @@ namespace LandeNex
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize1"] != null)
                     iErrorWordingFont1Size =  Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize1"]);
 
-                if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagelvfontSize2"] != null)
-                    iErrorWordingFont2Size = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagelvfontSize2"]);
+                if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize2"] != null)
+                    iErrorWordingFont2Size = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["ErrorImagefontSize2"]);
 
                 if (System.Configuration.ConfigurationManager.AppSettings["ErrorImagefont1"] != null)
                     strErrorWordingFont1 = System.Configuration.ConfigurationManager.AppSettings.Get("ErrorImagefont1");

@@ -36,6 +36,8 @@ namespace LandeNex.Tests
             {
                 Assert.Equal(120, lvOneImage.Height);
                 Assert.True(lvManyImage.Height > 120);
+                // the lines after the first take ErrorImagefontSize2: 40 in App.config, against 20 by default
+                Assert.True(lvManyImage.Height > lvLines.Length * 55);
             }
         }
     }
