@@ -258,7 +258,7 @@ namespace LandeNex
          ConmanDLL.tArchWriteConfig pWriteConfig = new ConmanDLL.tArchWriteConfig();
          int size = Marshal.SizeOf(pWriteConfig);
          pWriteConfig.StcSize = size;
-         if (ConmanDLL.GetArchiveWriteConfig(pWriteConfig) == 0)
+         if (ConmanDLL.GetArchiveWriteConfig(pWriteConfig) == Errors.Ok)
          {
             return pWriteConfig.ArchiveCDWritePath;
          }
@@ -269,7 +269,7 @@ namespace LandeNex
       {
           StringBuilder lContainer = new StringBuilder(1024);
           int retVal = ConmanDLL.GetTraceFileName(argAppname, lContainer, 1024);
-          if (retVal == 0)
+          if (retVal == Errors.Ok)
           {
               return lContainer.ToString();
           }
@@ -376,7 +376,7 @@ namespace LandeNex
 
          pConfig.StcSize = size;
          retVal = ConmanDLL.GetSensitiveFieldsConfig(pConfig);
-         if(retVal == 0)
+         if(retVal == Errors.Ok)
          {
             foreach (Int32 i in pConfig.SensitiveFieldsList)
             {
